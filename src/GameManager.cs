@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
+using Tr = Translator;
 
 public class GameManager : MonoBehaviour {
 	public enum TARGET_ID{

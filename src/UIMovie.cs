@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Tr = Translator;
 /// <summary>
 /// Plays m_sprites as a frame animation over a target object once enable_show has been called;
 /// nothing advances before that.

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Tr = Translator;
 /// <summary>
 /// Frame animation that starts on its own in Start and needs no target, unlike UIMovie.
 /// </summary>
