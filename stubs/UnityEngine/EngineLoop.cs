@@ -36,6 +36,12 @@ namespace UnityEngine
         internal static double s_time;
         static int s_frame;
 
+        /// <summary>The scene's live objects, for the host's renderer.</summary>
+        public static IList<GameObject> sceneObjects
+        {
+            get { return s_objects.AsReadOnly(); }
+        }
+
         /// <summary>Set once the game calls Application.Quit; the host then ends the run.</summary>
         public static bool hasQuit { get; private set; }
 

@@ -1,0 +1,128 @@
+// Stand-in for the Unity player running the game's scene, and its renderer: builds the scene
+// objects the scripts look up (the Canvas tree, a pitched Main Camera carrying uGUIMain, an object
+// with EnemySpawner), steps frames in real time until the game calls Application.Quit, and once a
+// game second prints one line of what the screen shows. What the scripts log is printed as well.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Player
+{
+    public const int FramesPerSecond = 50;
+
+    public static void Main(string[] args)
+    {
+        Console.OutputEncoding = Encoding.UTF8;
+        BuildScene();
+        Stopwatch clock = Stopwatch.StartNew();
+        for (int frame = 1; !EngineLoop.hasQuit; frame++)
+        {
+            EngineLoop.Step();
+            if (frame % FramesPerSecond == 0)
+            {
+                Console.WriteLine(DrawScreen());
+            }
+            int wait = frame * 1000 / FramesPerSecond - (int)clock.ElapsedMilliseconds;
+            if (wait > 0)
+            {
+                Thread.Sleep(wait);
+            }
+        }
+    }
+
+    /// <summary>The scene: what the game's scene file holds for the scripts.</summary>
+    public static void BuildScene()
+    {
+        Transform canvas = new GameObject("Canvas").transform;
+        Child(canvas, "Eneny_Name").AddComponent<Text>();
+        Child(Child(canvas, "timer").transform, "Text").AddComponent<Text>();
+        Child(canvas, "success");
+        Child(canvas, "fail");
+        Transform panel = Child(canvas, "Panel_card").transform;
+        for (int i = 1; i <= 4; i++)
+        {
+            GameObject button = Child(panel, "btn_img" + i);
+            button.AddComponent<Button>();
+            button.transform.localPosition = new Vector3(-1000 + 400 * i, 0f, 0f);
+            Child(button.transform, "Panel");
+        }
+        Child(panel, "shengshui_bg");
+        Child(panel, "shengshui_fg");
+        Child(panel, "txt_shenshi").AddComponent<Text>();
+
+        GameObject camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.transform.position = new Vector3(50f, 43.3f, 30f);
+        camera.transform.eulerAngles = new Vector3(60f, 0f, 0f);
+        camera.AddComponent<Camera>();
+        camera.AddComponent<uGUIMain>();
+
+        new GameObject("EnemySpawner").AddComponent<EnemySpawner>();
+    }
+
+    static GameObject Child(Transform parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.parent = parent;
+        return child;
+    }
+
+    /// <summary>
+    /// One line of what the screen shows: the timer, the elixir text and bar, the enemy's name,
+    /// each unit's name and level labels with its life bar's fill, and a banner once shown.
+    /// </summary>
+    public static string DrawScreen()
+    {
+        Transform canvas = GameObject.Find("Canvas").transform;
+        Transform panel = canvas.FindChild("Panel_card");
+        StringBuilder line = new StringBuilder();
+        line.Append(canvas.FindChild("timer").GetComponentInChildren<Text>().text);
+        line.Append(" | 圣水 " + panel.FindChild("txt_shenshi").GetComponent<Text>().text);
+        line.Append(string.Format(" [bar {0:0%}]", panel.FindChild("shengshui_fg").localScale.x));
+        line.Append(" | " + canvas.FindChild("Eneny_Name").GetComponent<Text>().text);
+        List<GameObject> units = new List<GameObject>(GameManager.getInstance().GetOwnerLists());
+        units.AddRange(GameManager.getInstance().GetEnemyLists());
+        foreach (GameObject unit in units)
+        {
+            Card card = unit.GetComponent<Card>();
+            line.Append(" | " + Label(card, "m_text") + " " + Label(card, "m_lv"));
+            line.Append(string.Format(" @({0:0.#},{1:0.#})", unit.transform.position.x, unit.transform.position.z));
+            LifeBar bar = (LifeBar)Field(card, "m_bar");
+            if (bar)
+            {
+                line.Append(string.Format(" [life {0:0%}]", bar.transform.localScale.x));
+            }
+        }
+        int shots = 0;
+        foreach (GameObject o in EngineLoop.sceneObjects)
+        {
+            shots += o.GetComponent<Weapon>() ? 1 : 0;
+        }
+        line.Append(" | shots in flight: " + shots);
+        foreach (string banner in new[] { "success", "fail" })
+        {
+            if (canvas.FindChild(banner).gameObject.activeInHierarchy)
+            {
+                line.Append(" | banner: " + banner);
+            }
+        }
+        return line.ToString();
+    }
+
+    static string Label(Card card, string field)
+    {
+        GameObject label = (GameObject)Field(card, field);
+        return label ? label.GetComponent<Text>().text : "";
+    }
+
+    // The renderer draws what the unit holds; the labels and the bar are the unit's own fields.
+    static object Field(Card card, string name)
+    {
+        return typeof(Card).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(card);
+    }
+}

@@ -1,1 +1,0 @@
-public static class Program { public static void Main() { } }
