@@ -23,7 +23,7 @@ static class Scene
     {
         for (int i = 0; i < frames && !EngineLoop.hasQuit; i++)
         {
-            EngineLoop.Step();
+            Player.Frame();
         }
     }
 }

@@ -2,8 +2,12 @@
 // objects the scripts look up (the Canvas tree, a pitched Main Camera carrying uGUIMain, an object
 // with EnemySpawner), steps frames in real time until the game calls Application.Quit, and once a
 // game second prints one line of what the screen shows. What the scripts log is printed as well.
+// The engine delivers the player's touches: here each typed line becomes the player's input for
+// the next frames.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Diagnostics;
 using System.Reflection;
 using System.Text;
@@ -14,15 +18,32 @@ using UnityEngine.UI;
 public static class Player
 {
     public const int FramesPerSecond = 50;
+    static readonly Queue<Action> s_input = new Queue<Action>();
 
     public static void Main(string[] args)
     {
         Console.OutputEncoding = Encoding.UTF8;
         BuildScene();
+        ConcurrentQueue<string> typed = new ConcurrentQueue<string>();
+        Thread reader = new Thread(() =>
+        {
+            string read;
+            while ((read = Console.ReadLine()) != null)
+            {
+                typed.Enqueue(read);
+            }
+        });
+        reader.IsBackground = true;
+        reader.Start();
         Stopwatch clock = Stopwatch.StartNew();
         for (int frame = 1; !EngineLoop.hasQuit; frame++)
         {
-            EngineLoop.Step();
+            string line;
+            while (s_input.Count == 0 && typed.TryDequeue(out line))
+            {
+                Type(line);
+            }
+            Frame();
             if (frame % FramesPerSecond == 0)
             {
                 Console.WriteLine(DrawScreen());
@@ -33,6 +54,61 @@ public static class Player
                 Thread.Sleep(wait);
             }
         }
+    }
+
+    /// <summary>One frame, with the next piece of the player's input.</summary>
+    public static void Frame()
+    {
+        if (s_input.Count > 0)
+        {
+            s_input.Dequeue()();
+        }
+        EngineLoop.Step();
+    }
+
+    /// <summary>
+    /// A typed line as the player's input: `card N` clicks btn_imgN; `tap X Z` presses and releases
+    /// mouse button 0 at the screen point of world (X, 0, Z); `drag X1 Z1 X2 Z2` presses at the
+    /// first point, moves to the second while held, and releases.
+    /// </summary>
+    public static void Type(string line)
+    {
+        string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        float[] n = new float[Math.Max(0, words.Length - 1)];
+        bool numbers = words.Length > 0;
+        for (int i = 0; i < n.Length; i++)
+        {
+            numbers &= float.TryParse(words[i + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out n[i]);
+        }
+        if (numbers && words[0] == "card" && n.Length == 1 && n[0] >= 1 && n[0] <= 4 && n[0] % 1 == 0)
+        {
+            s_input.Enqueue(() => GameObject.Find("btn_img" + n[0]).GetComponent<Button>().onClick.Invoke());
+        }
+        else if (numbers && words[0] == "tap" && n.Length == 2)
+        {
+            s_input.Enqueue(Press(n[0], n[1], true));
+            s_input.Enqueue(Press(n[0], n[1], false));
+        }
+        else if (numbers && words[0] == "drag" && n.Length == 4)
+        {
+            s_input.Enqueue(Press(n[0], n[1], true));
+            s_input.Enqueue(Press(n[2], n[3], true));
+            s_input.Enqueue(Press(n[2], n[3], false));
+        }
+        else
+        {
+            Console.WriteLine("input: card N (1 to 4) | tap X Z | drag X1 Z1 X2 Z2");
+        }
+    }
+
+    static Action Press(float x, float z, bool held)
+    {
+        return () =>
+        {
+            Vector3 point = Camera.main.WorldToScreenPoint(new Vector3(x, 0f, z));
+            Input.mousePosition = new Vector3(point.x, point.y, 0f);
+            Input.SetMouseButton(held);
+        };
     }
 
     /// <summary>The scene: what the game's scene file holds for the scripts.</summary>
@@ -97,6 +173,14 @@ public static class Player
             {
                 line.Append(string.Format(" [life {0:0%}]", bar.transform.localScale.x));
             }
+        }
+        foreach (TxtdonghuatipsManager popup in canvas.GetComponentsInChildren<TxtdonghuatipsManager>())
+        {
+            line.Append(" | popup " + popup.GetComponent<Text>().text);
+        }
+        foreach (UIMovie marker in canvas.GetComponentsInChildren<UIMovie>())
+        {
+            line.Append(string.Format(" | marker at screen ({0:0},{1:0})", marker.transform.position.x, marker.transform.position.y));
         }
         int shots = 0;
         foreach (GameObject o in EngineLoop.sceneObjects)
