@@ -3,11 +3,13 @@
 // with EnemySpawner), steps frames in real time until the game calls Application.Quit, and once a
 // game second prints one line of what the screen shows. What the scripts log is printed as well.
 // The engine delivers the player's touches: here each typed line becomes the player's input for
-// the next frames.
+// the next frames. With a match file as its argument it runs on Android, the host activity's
+// stand-in handing that file in.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Diagnostics;
 using System.Reflection;
 using System.Text;
@@ -23,6 +25,10 @@ public static class Player
     public static void Main(string[] args)
     {
         Console.OutputEncoding = Encoding.UTF8;
+        if (args.Length > 0)
+        {
+            HostActivity.Register(File.ReadAllText(args[0]));
+        }
         BuildScene();
         ConcurrentQueue<string> typed = new ConcurrentQueue<string>();
         Thread reader = new Thread(() =>
