@@ -49,7 +49,7 @@ public class TimeRecovery : MonoBehaviour {
             // WaitForSeconds uses scaled time, so Time.timeScale 0 pauses the count.
             yield return new WaitForSeconds(1); // 1 second
 
-            totalSeconds++;
+            leaveSeconds--;
         } // end while 
         
     } // DoCountDown

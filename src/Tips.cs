@@ -359,7 +359,7 @@ public class Tips : MonoBehaviour
             mDialogGameover.transform.localPosition = new Vector3(0, 0, 0);
             foreach (Transform child in mDialogGameover.transform.GetComponentsInChildren<Transform>())
             {
-                if (child.name.Contains("txt_tile"))
+                if (child.name.Contains("txt_title"))
                 {
                     Text txt_title = child.GetComponent<Text>();
                     txt_title.text = title;

@@ -19,6 +19,14 @@ static class Scene
         Player.BuildScene();
     }
 
+    /// <summary>The scene alone, with no match started in it.</summary>
+    public static void StartEmpty()
+    {
+        Start();
+        Camera.main.GetComponent<uGUIMain>().enabled = false;
+        GameObject.Find("EnemySpawner").SetActive(false);
+    }
+
     public static void Step(int frames)
     {
         for (int i = 0; i < frames && !EngineLoop.hasQuit; i++)
