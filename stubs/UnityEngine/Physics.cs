@@ -223,10 +223,7 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; set; }
 
-        public static int touchCount
-        {
-            get { return 0; }
-        }
+        public static int touchCount { get; set; }
 
         /// <summary>The host holds or releases mouse button 0 for the next frames.</summary>
         public static void SetMouseButton(bool held)
