@@ -63,6 +63,7 @@ public class TableTests
         Assert.Equal(string.Empty, CardData.getCardName((CardData.CardName)99));
 
         Assert.Equal(1200, manager.getLife(CardData.CardName.GIANT, 1, false));
+        Assert.Equal(2520, manager.getLife(CardData.CardName.GIANT, 12, false));
         Assert.Equal(2f, manager.getAttacktime(CardData.CardName.GIANT, 1, true));
         Assert.Equal(33, manager.getDamage(CardData.CardName.BABY_GRAGON, 1, false));
         Assert.Equal(1f, manager.getAttacktime(CardData.CardName.BABY_GRAGON, 1, false));
