@@ -161,11 +161,9 @@ public class Card : MonoBehaviour
     void resetBridge()
     {
 
-       for(int i = 0;i < m_BridgeList.Count;i++)
+       for(int i = m_BridgeList.Count - 1;i >= 0;i--)
         {
-            // Removing at index i while the count shrinks skips every other element, so with four
-            // bridges only indices 0 and 2 are removed and two stale entries stay before the four
-            // new lookups are appended.
+            // Removing from the end empties the list before the four new lookups are appended.
             m_BridgeList.RemoveAt(i);
 
         }
@@ -408,11 +406,12 @@ public class Card : MonoBehaviour
             return;
         }
 
-        // A changed target resets the chosen approach side, so the next MoveTo call picks a free
-        // side around the new target.
+        // A changed target frees the side held on the old one and resets the chosen approach
+        // side, so the next MoveTo call picks a free side around the new target.
         if(m_lasttTarget!= m_currentTarget)
         {
             Debug.LogError("have changed object>>>>>>>>>>>>>>>>>>>>>"+"");
+            ClearTargetInfo(m_lasttTarget);
             m_directtion = -1;
         }
         // Must be stored after the comparison so that the next frame compares against this frame's
@@ -502,12 +501,10 @@ public class Card : MonoBehaviour
     }
     private void updateTxt()
     {
-        // The label height is the collider height multiplied by the local y scale; bounds are
-        // already in world space, so a scale of 4 pushes the label four times higher, for example
-        // 2 × 4 = 8 units above the pivot.
+        // The label height is the collider's world height; bounds already take in the local scale.
         float txtUp = this.GetComponent<Collider>().bounds.size.y;
         float scaleTxtUp = this.transform.localScale.y;
-        float unilyHeight = txtUp * scaleTxtUp;
+        float unilyHeight = txtUp;
 
         float lvUp = this.GetComponent<Collider>().bounds.size.x;
         float lvUpScale = this.transform.localScale.x;
@@ -793,18 +790,19 @@ public class Card : MonoBehaviour
     {
         EmitWeapon();
     }
+    private IEnumerator m_attackTimer;
     public void StartAttackActionTimer()
     {
-        StartCoroutine(CoroutineTimer(m_attacktime, TargetDamage));
+        m_attackTimer = CoroutineTimer(m_attacktime, TargetDamage);
+        StartCoroutine(m_attackTimer);
     }
 
     /// <summary>
-    /// Stopping with a new enumerator does not match the coroutine started earlier, so that timer
-    /// keeps running; state stays ATTACK, so the timer is also never started a second time.
+    /// Stops the timer started last; state stays ATTACK, so the timer is not started a second time.
     /// </summary>
     public void StopAttacActionTimer()
     {
-        StopCoroutine(CoroutineTimer(m_attacktime, TargetDamage));
+        StopCoroutine(m_attackTimer);
     }
 
     public bool m_moving = false;
@@ -1119,7 +1117,7 @@ public class Card : MonoBehaviour
 				Destroy (m_daozhao);
 			}
 
-			ClearTargetInfo ();
+			ClearTargetInfo (m_currentTarget);
 			Destroy (this.gameObject);
 			return true;
 		} else {
@@ -1144,14 +1142,13 @@ public class Card : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the slot on the current target is freed; a slot still held on an earlier target stays
-    /// taken.
+    /// Frees the side slot this unit holds on the given target.
     /// </summary>
-    private void ClearTargetInfo()
+    private void ClearTargetInfo(GameObject target)
     {
-        if(m_currentTarget != null)
+        if(target != null)
         {
-            Card outClassTarger = m_currentTarget.GetComponent<Card>();
+            Card outClassTarger = target.GetComponent<Card>();
             if (outClassTarger && outClassTarger.direction_have_enymy[0] == this.gameObject)
             {
                 outClassTarger.direction_have_enymy[0] = null;

@@ -20,6 +20,7 @@ public class Defender : MonoBehaviour
 	public float m_maxlife = 150f;		///!<最大生命
 	private int m_speed = 1;			///!<武器速度
 	private float m_hit = 0.9f;			///!<命中率
+	private IEnumerator m_attackTimer;	///!<攻擊計時器
 
 	/**
 	 *@brief 初始化防禦者
@@ -236,7 +237,8 @@ public class Defender : MonoBehaviour
 	 */
 	public void StartAttackActionTimer()
 	{
-		StartCoroutine(CoroutineTimer(m_timer, TargetDamage));
+		m_attackTimer = CoroutineTimer(m_timer, TargetDamage);
+		StartCoroutine(m_attackTimer);
 	}
 	
 	/**
@@ -244,7 +246,7 @@ public class Defender : MonoBehaviour
 	 */
 	public void StopAttacActionTimer()
 	{
-		StopCoroutine(CoroutineTimer(m_timer, TargetDamage));
+		StopCoroutine(m_attackTimer);
 	}
 
 }

@@ -66,7 +66,7 @@ public class EnemySpawner : MonoBehaviour
 	{
 		
 		// The roll is kept until a special attack actually starts, so the same branch is retried
-		// every frame while validCard is false.
+		// every frame while validCard is false or no enemy unit is left.
 		if (rand_value == -1) {
 			rand_value = GameManager.randnum ();
 		}
@@ -80,7 +80,7 @@ public class EnemySpawner : MonoBehaviour
 		if (rand_value >= 0 && rand_value < 0.25f) {
 			card_index = 1;
 			
-			if(GameManager.getInstance().validCard(card_index-1,false)){
+			if(GameManager.getInstance().validCard(card_index-1,false) && GameManager.getInstance().GetEnemyLists().Count > 0){
 				
 				System.Collections.Generic.List<GameObject> list = GameManager.getInstance ().GetEnemyLists ();
 				int target_index = (int)(GameManager.randnum() * list.Count);
@@ -96,7 +96,7 @@ public class EnemySpawner : MonoBehaviour
 			}
 		} else if (rand_value >= 0.25f && rand_value < 0.5f) {
 			card_index = 2;
-			if(GameManager.getInstance().validCard(card_index-1,false)){
+			if(GameManager.getInstance().validCard(card_index-1,false) && GameManager.getInstance().GetEnemyLists().Count > 0){
 				
 				Debug.LogError("rand select 3333333333333333333");
 

@@ -607,7 +607,7 @@ public class GameManager : MonoBehaviour {
 		List<GameObject> mylist=new List<GameObject>();
 		GameObject tgt;
 		TARGET_ID tgtid;
-		if (m_EnemyList.Count <= 0 || ori == null) {
+		if (m_OwnerList.Count <= 0 || ori == null) {
 			return null;		
 		}
 		tgtid = getTargetID (target);

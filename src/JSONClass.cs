@@ -32,10 +32,9 @@ public class golem_level : levelbase
     public int[] golem_hitpoints;
     public int golem_damage;
     /// <summary>
-    /// This field hides levelbase.damage_per_second, so the two are separate fields with the same
-    /// name.
+    /// Private, so LitJson skips it and fills levelbase.damage_per_second from the key of that name.
     /// </summary>
-    public int damage_per_second;
+    int damage_per_second;
     public int golem_death_damage;
     public int[] golemite_hitpoints;
     public int golemite_damage;
@@ -62,11 +61,11 @@ public class witch_level : levelbase
     public int skeleton_level;
 }
 /// <summary>
-/// The crown_tower_damage here hides the one in levelbase in the same way.
+/// The crown_tower_damage here is private in the same way, so the key fills levelbase's.
 /// </summary>
 public class poison_level : levelbase
 {
-    public int crown_tower_damage;
+    int crown_tower_damage;
 }
 public class hut_level : levelbase
 {

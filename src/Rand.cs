@@ -29,7 +29,7 @@ public class Rand
     public long Next()
     {
         // Example: seed 1234 squares to 1522756 (7 digits); Length is 2, so indices 2..4 are kept,
-        // giving 227. A square under 3 digits is kept whole.
+        // giving 227, which is also the next seed. A square under 3 digits is kept whole.
         long num = seed;
         num = num * num;
         string str1 = num.ToString();
@@ -38,6 +38,7 @@ public class Rand
         for (int index = Length; index < str1.Length - Length; ++index)
             str2 = str2 + (object)str1[index];
         num = Int64.Parse(str2);
+        seed = num;
 
         return num;
     }
@@ -59,6 +60,7 @@ public class Rand
         for (int index = Length; index < str1.Length - Length; ++index)
             str2 = str2 + (object)str1[index];
         num = Int64.Parse(str2);
+        seed = num;
 
         return num % Value;
     }
@@ -82,6 +84,7 @@ public class Rand
         for (int index = Length; index < str1.Length - Length; ++index)
             str2 = str2 + (object)str1[index];
         num = Int64.Parse(str2);
+        seed = num;
 
         return num % (maxValue - minValue) + minValue;
     }
@@ -115,8 +118,8 @@ public class Rand
     public void NextBytes(byte[] buffer)
     {
         long result = 0;
-        // % 255 keeps each byte in 0..254; every byte is the middle-square of the previous value.
-        result = Next() % 255;
+        // % 256 keeps each byte in 0..255; every byte is the middle-square of the previous value.
+        result = Next() % 256;
 
         for (int index = 0; index < buffer.Length; ++index)
         {
@@ -127,7 +130,7 @@ public class Rand
             for (int index2 = Length; index2 < str1.Length - Length; ++index2)
                 str2 = str2 + (object)str1[index2];
             result = Int64.Parse(str2);
-            result = result % 255;
+            result = result % 256;
 
             buffer[index] = (byte)result;
         }

@@ -80,7 +80,8 @@ public class Tips : MonoBehaviour
             mInfo.transform.localPosition = new Vector3(0, 0, 0);
         }
         // time is in seconds of scaled game time; 0 or less leaves the panel up until DestoryInfo
-        // is called.
+        // is called. A timer from an earlier call no longer applies to the reused panel.
+        CancelInvoke("DestoryInfo");
         if (time > 0)
         {
             //  DestoryInfo()定时销毁功能，时间为time，之前已经设置过。
@@ -113,6 +114,7 @@ public class Tips : MonoBehaviour
             mInfo1.transform.localScale = Vector3.one;
             mInfo1.transform.localPosition = new Vector3(0, 0, 0);
         }
+        CancelInvoke("DestoryInfo1");
         if (time > 0)
         {
             // Same timer rule as Info: seconds, and no timer when time is 0 or less.
@@ -207,6 +209,7 @@ public class Tips : MonoBehaviour
         }
         // This overload adds no buttons; with time 0 or less the dialog stays until DestoryDialog
         // is called.
+        CancelInvoke("DestoryDialog");
         if (time > 0)
         {
             Invoke("DestoryDialog", time);
@@ -274,8 +277,7 @@ public class Tips : MonoBehaviour
     //显示dialog,ok，exit是2个按钮的动作
     public void dialog(string title, string content, System.Action ok, System.Action exit)
     {
-        // Two-button form: after ok or exit runs, the dialog is queued for DestoryDialog through
-        // Invoke.
+        // Two-button form: after ok or exit runs, DestoryDialog closes the dialog.
         if (mDialog == null)
         {
             mDialog = GameObject.Instantiate(Resources.Load<GameObject>("ui_info/pal_dialog0")) as GameObject;
@@ -317,7 +319,7 @@ public class Tips : MonoBehaviour
                         {
                             ok();
                         }
-                        Invoke("DestoryDialog", 100);
+                        DestoryDialog();
                     });
                     btn_ok.transform.parent = child;
                     btn_ok.transform.localScale = Vector3.one;
@@ -333,7 +335,7 @@ public class Tips : MonoBehaviour
                         {
                             exit();
                         }
-                        Invoke("DestoryDialog", 100);
+                        DestoryDialog();
                     });
                     btn_exit.transform.parent = child;
                     btn_exit.transform.localScale = Vector3.one;
@@ -468,7 +470,7 @@ public class Tips : MonoBehaviour
                         {
                             ok();
                         }
-                        Invoke("DestoryDialog", 100);
+                        DestoryDialog();
                     });
                     btn_ok.transform.parent = child;
                     btn_ok.transform.localScale = Vector3.one;
@@ -482,7 +484,7 @@ public class Tips : MonoBehaviour
                         {
                             exit();
                         }
-                        Invoke("DestoryDialog", 100);
+                        DestoryDialog();
                     });
                     btn_exit.transform.parent = child;
                     btn_exit.transform.localScale = Vector3.one;

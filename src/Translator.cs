@@ -180,11 +180,10 @@ public class Translator
         }
         return true;
     }
+    // One generator for every call: new ones made close together would share a clock seed.
+    private static System.Random random = new System.Random();
     public static double randnum()
     {
-        // A new Random on each call is seeded from the clock, so calls close together can return
-        // the same value.
-        System.Random random = new System.Random();
         double randomDouble = random.NextDouble();
         return randomDouble;
     }

@@ -65,15 +65,16 @@ public class UIMovie : MonoBehaviour
 
         this.transform.position = (Camera.main.WorldToScreenPoint(m_targetobj.transform.position));
         // The target needs a Renderer whose material has a main texture, or this line throws.
-        Vector2 wvec = Camera.main.WorldToScreenPoint(m_targetobj.GetComponent<Renderer>().material.mainTexture.texelSize);
+        Vector2 wvec = Camera.main.WorldToScreenPoint(m_targetobj.GetComponent<Renderer>().material.mainTexture.texelSize) - Camera.main.WorldToScreenPoint(Vector3.zero);
 
-        Vector2 hvec = Camera.main.WorldToScreenPoint(m_sprites[frame].bounds.size);
+        Vector2 hvec = Camera.main.WorldToScreenPoint(m_sprites[frame].bounds.size) - Camera.main.WorldToScreenPoint(Vector3.zero);
 
         float hy = hvec.y;
         float hx = hvec.x;
 
         // Scale is the target's projected size divided by the sprite's projected size, times 1.5,
-        // so the frames cover about one and a half times the target.
+        // so the frames cover about one and a half times the target. A size projects as the
+        // difference of two projected points, so the camera's position drops out.
         this.gameObject.transform.localScale = new Vector3(
             wvec.x * m_targetobj.transform.localScale.x / hx * 1.5f,
             wvec.y * m_targetobj.transform.localScale.y / hy * 1.5f,

@@ -435,7 +435,7 @@ public class uGUIMain : MonoBehaviour
 			Vector3 vector = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			float num = vector.x - this.m_lastMousePos.x;
 			float num2 = vector.y - this.m_lastMousePos.y;
-			if (num != 0f && num2 != 0f)
+			if (num != 0f || num2 != 0f)
 			{
 				// The transform moves opposite to the drag, and the anchor is resampled after each
 				// move, so every frame applies only the new delta.

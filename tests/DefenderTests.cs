@@ -24,7 +24,13 @@ public class DefenderTests
         defender.m_lifeBarObject = Resources.Load<GameObject>("card_obj/life_bar");
         manager.AddEnemy(tower);
 
-        Scene.Step(200);
+        defender.m_timer = 0.5f;
+        defender.StartAttackActionTimer();
+        defender.StopAttacActionTimer();
+        defender.m_timer = 5f;
+        Scene.Step(50);
+        Assert.DoesNotContain(EngineLoop.sceneObjects, o => o.tag == "weaponEnemy");
+        Scene.Step(150);
         // The weak unit lies 5 left and 10 back: a heading of 206.6 degrees.
         Assert.Equal(206.6f, tower.transform.eulerAngles.y, 1);
         Assert.DoesNotContain(EngineLoop.sceneObjects, o => o.tag == "weaponEnemy");

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -119,7 +120,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void TheEnemyUsesASkillOnlyWhenItsElixirAllows()
+    public void TheEnemyUsesASkillOnlyWhenItsElixirAllowsAndAUnitIsLeft()
     {
         Scene.Start();
         Manager.subShenghui(20f, false);
@@ -129,5 +130,48 @@ public class MatchTests
         Manager.addShenghui(20f, false);
         Scene.Step(1);
         Assert.NotEqual(-1, Manager.GetSelectCardIndex(false));
+
+        Manager.GetEnemyLists().Clear();
+        Manager.addShenghui(20f, false);
+        EnemySpawner spawner = GameObject.Find("EnemySpawner").GetComponent<EnemySpawner>();
+        foreach (float roll in new[] { 0.1f, 0.3f })
+        {
+            typeof(EnemySpawner).GetField("rand_value", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, roll);
+            typeof(EnemySpawner).GetMethod("SpawnDemoCard", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(spawner, null);
+        }
+    }
+
+    static Card Unit(CardData.CardName name, bool enemy, float x, float z)
+    {
+        Card card = Manager.createCard(name, 1, enemy, new Vector3(x, 0f, z), "weapon_01").GetComponent<Card>();
+        card.m_speed = 0f;
+        return card;
+    }
+
+    [Fact]
+    public void AStoppedAttackTimerFiresNoMoreAndAChangedTargetFreesItsSide()
+    {
+        Scene.StartEmpty();
+        CardData.init();
+        android_api.getinstance().setAndroidData(unityPlatform.platform_getAndroidData());
+        Card far = Unit(CardData.CardName.SINGLE_FAR, false, 40f, 40f);
+        Card first = Unit(CardData.CardName.SINGLE_FAR, true, 50f, 60f);
+        Card second = Unit(CardData.CardName.SINGLE_FAR, true, 40f, 60f);
+        far.state = Card.State.ATTACK;
+        far.StartAttackActionTimer();
+        far.StopAttacActionTimer();
+        Scene.Step((int)(far.m_attacktime * 50) + 5);
+        Assert.DoesNotContain(EngineLoop.sceneObjects, o => o.tag == "weaponMy");
+
+        Card near = Unit(CardData.CardName.SINGLE_NEAR, false, 50f, 40f);
+        near.m_speed = 2f;
+        Scene.Step(5);
+        FieldInfo sides = typeof(Card).GetField("direction_have_enymy", BindingFlags.NonPublic | BindingFlags.Instance);
+        Assert.Same(near.gameObject, ((GameObject[])sides.GetValue(first))[1]);
+        first.transform.position = new Vector3(60f, 0f, 60f);
+        second.transform.position = new Vector3(50f, 0f, 60f);
+        Scene.Step(1);
+        Assert.Same(second.gameObject, near.m_currentTarget);
+        Assert.Null(((GameObject[])sides.GetValue(first))[1]);
     }
 }

@@ -10,6 +10,7 @@ public class RandTests
         Rand rand = new Rand(1234);
         long value = rand.Next(10, 20);
         Assert.InRange(value, 10, 19);
+        Assert.NotEqual(rand.Next(), rand.Next());
         Assert.Equal(-1, rand.Next(20, 10));
         Assert.Equal(-1, rand.Next(-5));
     }

@@ -84,6 +84,9 @@ public class TableTests
         Assert.Equal(2, manager.getCost((CardData.CardName)99, 1, false));
         Assert.Equal(10, manager.getviewRange((CardData.CardName)99, 1, false));
         Assert.Equal(1, manager.getDamage((CardData.CardName)99, 1, false));
+
+        Assert.Equal(5, LitJson.JsonMapper.ToObject<golem_level>("{\"damage_per_second\":5}").damage_per_second);
+        Assert.Equal(6, LitJson.JsonMapper.ToObject<poison_level>("{\"crown_tower_damage\":6}").crown_tower_damage);
     }
 
     [Fact]

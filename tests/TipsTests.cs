@@ -47,8 +47,17 @@ public class TipsTests
         buttons[0].onClick.Invoke();
         buttons[1].onClick.Invoke();
         Assert.Equal(new[] { "ok", "exit" }, clicked);
-        Scene.Step(50 * 101);
+        Scene.Step(1);
         Assert.False(dialog);
+
+        Tips.getInstance().dialog("title", "content", null, () => clicked.Add("no"), "yes", "no");
+        dialog = Dialog();
+        buttons = Buttons(dialog);
+        Assert.Equal(new[] { "yes", "no" }, System.Array.ConvertAll(buttons, b => b.GetComponentInChildren<Text>().text));
+        buttons[1].onClick.Invoke();
+        Scene.Step(1);
+        Assert.False(dialog);
+        Assert.Equal("no", clicked[2]);
     }
 
     [Fact]
@@ -122,6 +131,10 @@ public class TipsTests
         Sprite[] sprites = Resources.Load<GameObject>("select").GetComponent<UIMovie>().m_sprites;
         GameObject marker = GameManager.showSelect(GameManager.getInstance().GetOwnerLists()[0]);
         Assert.Equal(new[] { null, sprites[1], sprites[2], sprites[0], sprites[1] }, Frames(marker.GetComponentInChildren<Image>(), 24));
+        Vector3 scale = marker.transform.localScale;
+        Camera.main.transform.position += new Vector3(10f, 0f, 10f);
+        Scene.Step(6);
+        Assert.Equal(scale, marker.transform.localScale);
 
         GameObject movie = new GameObject("movie");
         new GameObject("image").transform.parent = movie.transform;

@@ -232,6 +232,11 @@ namespace UnityEngine
             s_invokes.Add(new Pending { owner = owner, method = method, at = s_time + time, repeat = repeat });
         }
 
+        internal static void CancelInvoke(MonoBehaviour owner, string method)
+        {
+            s_invokes.RemoveAll(p => p.owner == owner && p.method == method);
+        }
+
         // Due invokes run, a repeating one as many times as its rate fits in the frame.
         static void RunInvokes()
         {

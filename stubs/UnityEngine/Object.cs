@@ -335,6 +335,11 @@ namespace UnityEngine
         {
             EngineLoop.Invoke(this, methodName, time, repeatRate);
         }
+
+        public void CancelInvoke(string methodName)
+        {
+            EngineLoop.CancelInvoke(this, methodName);
+        }
     }
 
     public class Coroutine
