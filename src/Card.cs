@@ -798,11 +798,15 @@ public class Card : MonoBehaviour
     }
 
     /// <summary>
-    /// Stops the timer started last; state stays ATTACK, so the timer is not started a second time.
+    /// Stops the timer started last, if one was; state stays ATTACK, so the timer is not started a
+    /// second time.
     /// </summary>
     public void StopAttacActionTimer()
     {
-        StopCoroutine(m_attackTimer);
+        if (m_attackTimer != null)
+        {
+            StopCoroutine(m_attackTimer);
+        }
     }
 
     public bool m_moving = false;

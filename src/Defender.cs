@@ -246,7 +246,8 @@ public class Defender : MonoBehaviour
 	 */
 	public void StopAttacActionTimer()
 	{
-		StopCoroutine(m_attackTimer);
+		if (m_attackTimer != null)
+			StopCoroutine(m_attackTimer);
 	}
 
 }

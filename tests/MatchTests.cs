@@ -163,6 +163,18 @@ public class MatchTests
         Scene.Step((int)(far.m_attacktime * 50) + 5);
         Assert.DoesNotContain(EngineLoop.sceneObjects, o => o.tag == "weaponMy");
 
+        // A unit shot dead before it ever attacked has no timer to stop; the kill still counts.
+        Card gun = Unit(CardData.CardName.SINGLE_FAR, false, 30f, 40f);
+        Card idle = Unit(CardData.CardName.SINGLE_NEAR, true, 30f, 50f);
+        gun.m_hit = 1f;
+        gun.m_speed = 2f;
+        idle.m_life = 1f;
+        Scene.Step((int)(gun.m_attacktime * 50) + 100);
+        gun.StopAttacActionTimer();
+        gun.m_speed = 0f;
+        Assert.True(idle == null);
+        Assert.Equal(1, gun.getKilledCount());
+
         Card near = Unit(CardData.CardName.SINGLE_NEAR, false, 50f, 40f);
         near.m_speed = 2f;
         Scene.Step(5);

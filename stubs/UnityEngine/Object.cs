@@ -323,6 +323,11 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine)
         {
+            // As in the engine, a null routine throws.
+            if (routine == null)
+            {
+                throw new NullReferenceException("routine is null");
+            }
             EngineLoop.s_routines.RemoveAll(r => r.owner == this && r.routine == routine);
         }
 
