@@ -56,8 +56,8 @@ public class UserState
     public void save()
     {
 
-        // Only instance fields go into JSON, and the collection is static, so it is not part of
-        // the saved string.
+        // LitJson writes the public static fields too, so the collection is part of the saved
+        // string; load does not read it back.
         string str = JsonMapper.ToJson(this);
         Debug.Log("savestr =" + str);
         PlayerPrefs.SetString(ST_KEY, str);
