@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using Tr = Translator;
 
 public class GameManager : MonoBehaviour {
 	public enum TARGET_ID{
@@ -1006,7 +1005,7 @@ public class GameManager : MonoBehaviour {
 		int ttt = 0;
 		PkCard crd = getPKCard (name,level,enemy);
 		if(crd != null){
-			return (int) Tr.StrToFloat(crd.hp);			
+			return (int) Translator.StrToFloat(crd.hp);			
 		}
 
 
@@ -1045,7 +1044,7 @@ public class GameManager : MonoBehaviour {
 		PkCard crd = getPKCard (name,level,enemy);
 		if(crd != null){
 			Debug.LogError("==============>pkdata.hit="+crd.hit);
-			return Tr.StrToFloat(crd.hit);			
+			return Translator.StrToFloat(crd.hit);			
 		}
 		return 0.8f;
 	}
@@ -1120,7 +1119,7 @@ public class GameManager : MonoBehaviour {
 	{
 		PkCard crd = getPKCard (name,level,enemy);
 		if(crd != null){
-			return Tr.StrToFloat(crd.cd);			
+			return Translator.StrToFloat(crd.cd);			
 		}
 		float tt1 = 1.0f;
 
@@ -1177,7 +1176,7 @@ public class GameManager : MonoBehaviour {
 	{
 		PkCard crd = getPKCard (name,level,enemy);
 		if(crd != null){
-			return (int) Tr.StrToFloat(crd.dmg);			
+			return (int) Translator.StrToFloat(crd.dmg);			
 		}
 		int ttt = 1;
 
@@ -1492,24 +1491,24 @@ public class GameManager : MonoBehaviour {
 		if (enemy) {
 			switch (index) {
 			case 0:
-				return Tr.StrToFloat(m_PkData.enemy.critBonus);					
+				return Translator.StrToFloat(m_PkData.enemy.critBonus);					
 			case 1:
-				return Tr.StrToFloat(m_PkData.enemy.multiCritBonus);					
+				return Translator.StrToFloat(m_PkData.enemy.multiCritBonus);					
 			case 2:
-				return Tr.StrToFloat(m_PkData.enemy.healPoint);					
+				return Translator.StrToFloat(m_PkData.enemy.healPoint);					
 			case 3:
-				return Tr.StrToFloat(m_PkData.enemy.multiHealPoints);					
+				return Translator.StrToFloat(m_PkData.enemy.multiHealPoints);					
 			}
 		} else {
 			switch (index) {
 			case 0:
-				return Tr.StrToFloat(m_PkData.me.critBonus);					
+				return Translator.StrToFloat(m_PkData.me.critBonus);					
 			case 1:
-				return Tr.StrToFloat(m_PkData.me.multiCritBonus);					
+				return Translator.StrToFloat(m_PkData.me.multiCritBonus);					
 			case 2:
-				return Tr.StrToFloat(m_PkData.me.healPoint);					
+				return Translator.StrToFloat(m_PkData.me.healPoint);					
 			case 3:
-				return Tr.StrToFloat(m_PkData.me.multiHealPoints);	
+				return Translator.StrToFloat(m_PkData.me.multiHealPoints);	
 			}
 		}
 		return 0;
@@ -1550,7 +1549,7 @@ public class GameManager : MonoBehaviour {
     {
         if (mMusicObj != null && m_PkData != null && m_PkData.mute == 0)
         {
-            Tr.Log("playBg ....");
+            Translator.Log("playBg ....");
 			mMusicObj.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("audio/"+soundId);
 			mMusicObj.GetComponent<AudioSource>().Play();
         }

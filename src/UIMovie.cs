@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Tr = Translator;
 /// <summary>
 /// Plays m_sprites as a frame animation over a target object once enable_show has been called;
 /// nothing advances before that.
@@ -23,7 +22,7 @@ public class UIMovie : MonoBehaviour
     void Start()
     {
         m_Image = this.gameObject.transform.GetComponentInChildren<Image>();
-        Tr.Log("start show m_curFrame=" + m_curFrame);
+        Translator.Log("start show m_curFrame=" + m_curFrame);
 
 
     }
@@ -79,10 +78,10 @@ public class UIMovie : MonoBehaviour
             wvec.x * m_targetobj.transform.localScale.x / hx * 1.5f,
             wvec.y * m_targetobj.transform.localScale.y / hy * 1.5f,
             1);
-        Tr.Log("Screen.width=" + Screen.width);
-        Tr.Log("Screen.height=" + Screen.height);
-        Tr.Log("hx=" + hvec.x);
-        Tr.Log("hy=" + hvec.y);
+        Translator.Log("Screen.width=" + Screen.width);
+        Translator.Log("Screen.height=" + Screen.height);
+        Translator.Log("hx=" + hvec.x);
+        Translator.Log("hy=" + hvec.y);
     }
 
     // Update is called once per frame

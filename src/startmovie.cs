@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Tr = Translator;
 /// <summary>
 /// Frame animation that starts on its own in Start and needs no target, unlike UIMovie.
 /// </summary>
@@ -22,7 +21,7 @@ public class startmovie : MonoBehaviour
     void Start()
     {
         m_Image = this.gameObject.transform.GetComponentInChildren<Image>();
-        Tr.Log("start show m_curFrame=" + m_curFrame);
+        Translator.Log("start show m_curFrame=" + m_curFrame);
         // Frame 0 is shown straight away so the first sprite is visible before the first m_sep
         // interval passes.
         show(m_curFrame);
