@@ -144,7 +144,7 @@ public class Card : MonoBehaviour
 
         m_cost = GameManager.getInstance().getCost(m_Cardname, m_level, m_Enemy);
 
-        GameObject obj = Instantiate(m_lifeBarObject) as GameObject;
+        GameObject obj = Instantiate(m_lifeBarObject);
         obj.transform.position = this.transform.position;
         m_bar = obj.GetComponent<LifeBar>();
         m_bar.Ini(m_life, m_maxlife);

@@ -27,7 +27,7 @@ public class Defender : MonoBehaviour
 	 */
 	void Start () {
 		// lifebar_init
-		GameObject go = (GameObject) Instantiate(m_lifeBarObject);
+		GameObject go = Instantiate(m_lifeBarObject);
 		
 		go.transform.position = new Vector3(
 			transform.position.x,
@@ -36,8 +36,8 @@ public class Defender : MonoBehaviour
 		);
 		m_bar = go.GetComponent<LifeBar>();
 		m_bar.Ini(
-			(float)m_life,
-			(float)m_maxlife,
+			m_life,
+			m_maxlife,
 			10, // height
 			1   // yscale
 		);
@@ -173,8 +173,8 @@ public class Defender : MonoBehaviour
 		
 		// update lifebar
 		m_bar.UpdateLife(
-			(float)m_life,
-			(float)m_maxlife
+			m_life,
+			m_maxlife
 			);
 		return false;
 	}
@@ -197,7 +197,7 @@ public class Defender : MonoBehaviour
 		
 		Weapon weapobj=null;
 		
-		weap = (GameObject) Instantiate (Resources.Load< GameObject >("card_obj/Fire01"));
+		weap = Instantiate (Resources.Load< GameObject >("card_obj/Fire01"));
 		weap.transform.position = this.transform.position;
 		
 		if (m_isEnemy == true) {

@@ -763,7 +763,7 @@ public class GameManager : MonoBehaviour {
 			tex= (Texture)Resources.Load ("weapon/" + tmp);		
 		}
 		
-		if ((bool)tex) {
+		if (tex) {
 			obj.GetComponent<Renderer> ().material.mainTexture=tex;
 		}
 	}
@@ -855,7 +855,7 @@ public class GameManager : MonoBehaviour {
 		}
 		Text txt=obj.GetComponentInChildren<Text>();
 		
-		if((bool)txt)
+		if(txt)
 		{
 			// The child Text is moved to the same world position as the unit.
 			txt.transform.position=pos;
@@ -1441,7 +1441,7 @@ public class GameManager : MonoBehaviour {
 	public static void showTeXiao(string texiao,Vector3 pos)
 	{
 		GameObject obj = Instantiate (Resources.Load<GameObject> ("texiao/"+texiao));
-		if ((bool)obj) {
+		if (obj) {
 			obj.transform.position=new Vector3(pos.x,pos.y+5,pos.z);
 			Destroy(obj,2.0f);
 		}

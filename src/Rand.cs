@@ -36,7 +36,7 @@ public class Rand
         int Length = str1.Length / 3;
         string str2 = string.Empty;
         for (int index = Length; index < str1.Length - Length; ++index)
-            str2 = str2 + (object)str1[index];
+            str2 = str2 + str1[index];
         num = Int64.Parse(str2);
         seed = num;
 
@@ -58,7 +58,7 @@ public class Rand
         int Length = str1.Length / 3;
         string str2 = string.Empty;
         for (int index = Length; index < str1.Length - Length; ++index)
-            str2 = str2 + (object)str1[index];
+            str2 = str2 + str1[index];
         num = Int64.Parse(str2);
         seed = num;
 
@@ -82,7 +82,7 @@ public class Rand
         int Length = str1.Length / 3;
         string str2 = string.Empty;
         for (int index = Length; index < str1.Length - Length; ++index)
-            str2 = str2 + (object)str1[index];
+            str2 = str2 + str1[index];
         num = Int64.Parse(str2);
         seed = num;
 
@@ -105,7 +105,7 @@ public class Rand
         int Length = str1.Length / 3;
         string str2 = "0.";
         for (int index = Length; index < str1.Length - Length; ++index)
-            str2 = str2 + (object)str1[index];
+            str2 = str2 + str1[index];
 
         // InvariantCulture makes the "." parse the same under any system locale.
         double Result = System.Double.Parse(str2, CultureInfo.InvariantCulture);
@@ -128,7 +128,7 @@ public class Rand
             int Length = str1.Length / 3;
             string str2 = string.Empty;
             for (int index2 = Length; index2 < str1.Length - Length; ++index2)
-                str2 = str2 + (object)str1[index2];
+                str2 = str2 + str1[index2];
             result = Int64.Parse(str2);
             result = result % 256;
 

@@ -61,7 +61,7 @@ public class Tips : MonoBehaviour
             //“ui_info/pal_info” = string path
             //从ui_info文件夹里加载pal_info的一个预设物体时会返回一个预设物对象   
 
-            mInfo = GameObject.Instantiate(Resources.Load<GameObject>("ui_info/pal_info")) as GameObject;
+            mInfo = GameObject.Instantiate(Resources.Load<GameObject>("ui_info/pal_info"));
         }
         // GameObject.Find needs an active object named exactly Canvas; without one, .transform
         // throws NullReferenceException.
@@ -98,7 +98,7 @@ public class Tips : MonoBehaviour
         // Kept apart from mInfo so both tips can be shown at once, each with its own timer.
         if (mInfo1 == null)
         {
-            mInfo1 = GameObject.Instantiate(Resources.Load<GameObject>("ui_info/pal_info1")) as GameObject;
+            mInfo1 = GameObject.Instantiate(Resources.Load<GameObject>("ui_info/pal_info1"));
         }
         if (mInfo1 != null)
         {
@@ -157,7 +157,7 @@ public class Tips : MonoBehaviour
     {
         // The spinner has no timeout; it stays until HideCircleProcess is called.
         if (mCircleproces == null)
-        { mCircleproces = GameObject.Instantiate(Resources.Load<GameObject>("ui_info/pal_circleprocess")) as GameObject; }
+        { mCircleproces = GameObject.Instantiate(Resources.Load<GameObject>("ui_info/pal_circleprocess")); }
         if (mCircleproces != null)
         {
             mCircleproces.transform.SetSiblingIndex(1000);
@@ -182,7 +182,7 @@ public class Tips : MonoBehaviour
         // A new call while a dialog is open reuses that panel and overwrites its texts.
         if (mDialog == null)
         {
-            mDialog = GameObject.Instantiate(Resources.Load<GameObject>("ui_info/pal_dialog0")) as GameObject;
+            mDialog = GameObject.Instantiate(Resources.Load<GameObject>("ui_info/pal_dialog0"));
         }
         if (mDialog != null)
         {
@@ -222,7 +222,7 @@ public class Tips : MonoBehaviour
         // DestoryDialog.
         if (mDialog == null)
         {
-            mDialog = GameObject.Instantiate(Resources.Load<GameObject>("ui_info/pal_dialog0")) as GameObject;
+            mDialog = GameObject.Instantiate(Resources.Load<GameObject>("ui_info/pal_dialog0"));
         }
         if (mDialog != null)
         {
@@ -253,7 +253,7 @@ public class Tips : MonoBehaviour
                         Destroy(obj);
                     }
                     //实例化一个UI，加入到pal_btn中
-                    GameObject btn_ok = GameObject.Instantiate(Resources.Load<GameObject>("ui_basic/btn_normal")) as GameObject;
+                    GameObject btn_ok = GameObject.Instantiate(Resources.Load<GameObject>("ui_basic/btn_normal"));
                     // The label is fixed text and does not go through Translator.
                     btn_ok.GetComponentInChildren<Text>().text = "确定";
                     Button btn = btn_ok.GetComponent<Button>();
@@ -280,7 +280,7 @@ public class Tips : MonoBehaviour
         // Two-button form: after ok or exit runs, DestoryDialog closes the dialog.
         if (mDialog == null)
         {
-            mDialog = GameObject.Instantiate(Resources.Load<GameObject>("ui_info/pal_dialog0")) as GameObject;
+            mDialog = GameObject.Instantiate(Resources.Load<GameObject>("ui_info/pal_dialog0"));
         }
         if (mDialog != null)
         {
@@ -309,7 +309,7 @@ public class Tips : MonoBehaviour
                         Destroy(obj);
                     }
                     //实例化一个UI，加入到pal_btn中
-                    GameObject btn_ok = GameObject.Instantiate(Resources.Load<GameObject>("ui_basic/btn_normal")) as GameObject;
+                    GameObject btn_ok = GameObject.Instantiate(Resources.Load<GameObject>("ui_basic/btn_normal"));
                     btn_ok.GetComponentInChildren<Text>().text = "确定";
                     Button btn = btn_ok.GetComponent<Button>();
                     btn.onClick.AddListener(() =>
@@ -325,7 +325,7 @@ public class Tips : MonoBehaviour
                     btn_ok.transform.localScale = Vector3.one;
                     // Both buttons come from the same prefab and are added to pal_btn in the order
                     // OK, then Cancel.
-                    GameObject btn_exit = GameObject.Instantiate(Resources.Load<GameObject>("ui_basic/btn_normal")) as GameObject;
+                    GameObject btn_exit = GameObject.Instantiate(Resources.Load<GameObject>("ui_basic/btn_normal"));
                     btn_exit.GetComponentInChildren<Text>().text = "取消";
                     Button btn1 = btn_exit.GetComponent<Button>();
                     btn1.onClick.AddListener(() =>
@@ -351,7 +351,7 @@ public class Tips : MonoBehaviour
         // overloads.
         if (mDialogGameover == null)
         {
-            mDialogGameover = GameObject.Instantiate(Resources.Load<GameObject>("ui_info/pal_dialog0")) as GameObject;
+            mDialogGameover = GameObject.Instantiate(Resources.Load<GameObject>("ui_info/pal_dialog0"));
         }
         if (mDialogGameover != null)
         {
@@ -380,7 +380,7 @@ public class Tips : MonoBehaviour
                         Destroy(obj);
                     }
                     //实例化一个UI，加入到pal_btn中
-                    GameObject btn_ok = GameObject.Instantiate(Resources.Load<GameObject>("ui_basic/btn_normal")) as GameObject;
+                    GameObject btn_ok = GameObject.Instantiate(Resources.Load<GameObject>("ui_basic/btn_normal"));
                     btn_ok.GetComponentInChildren<Text>().text = "确定";
                     Button btn = btn_ok.GetComponent<Button>();
                     // CheckRise must not be null; it runs on every OK click, and when it returns
@@ -403,7 +403,7 @@ public class Tips : MonoBehaviour
                     });
                     btn_ok.transform.parent = child;
                     btn_ok.transform.localScale = Vector3.one;
-                    GameObject btn_exit = GameObject.Instantiate(Resources.Load<GameObject>("ui_basic/btn_normal")) as GameObject;
+                    GameObject btn_exit = GameObject.Instantiate(Resources.Load<GameObject>("ui_basic/btn_normal"));
                     btn_exit.GetComponentInChildren<Text>().text = "取消";
                     Button btn1 = btn_exit.GetComponent<Button>();
                     // Cancel closes the dialog without consulting CheckRise, then runs exit.
@@ -431,7 +431,7 @@ public class Tips : MonoBehaviour
     {
         if (mDialog == null)
         {
-            mDialog = GameObject.Instantiate(Resources.Load<GameObject>("ui_info/pal_dialog0")) as GameObject;
+            mDialog = GameObject.Instantiate(Resources.Load<GameObject>("ui_info/pal_dialog0"));
         }
         if (mDialog != null)
         {
@@ -460,7 +460,7 @@ public class Tips : MonoBehaviour
                         Destroy(obj);
                     }
                     //实例化一个UI，加入到pal_btn中
-                    GameObject btn_ok = GameObject.Instantiate(Resources.Load<GameObject>("ui_basic/btn_normal")) as GameObject;
+                    GameObject btn_ok = GameObject.Instantiate(Resources.Load<GameObject>("ui_basic/btn_normal"));
                     btn_ok.GetComponentInChildren<Text>().text = okmsg;
                     Button btn = btn_ok.GetComponent<Button>();
                     btn.onClick.AddListener(() =>
@@ -474,7 +474,7 @@ public class Tips : MonoBehaviour
                     });
                     btn_ok.transform.parent = child;
                     btn_ok.transform.localScale = Vector3.one;
-                    GameObject btn_exit = GameObject.Instantiate(Resources.Load<GameObject>("ui_basic/btn_normal")) as GameObject;
+                    GameObject btn_exit = GameObject.Instantiate(Resources.Load<GameObject>("ui_basic/btn_normal"));
                     btn_exit.GetComponentInChildren<Text>().text = cancelmsg;
                     Button btn1 = btn_exit.GetComponent<Button>();
                     btn1.onClick.AddListener(() =>

@@ -29,7 +29,7 @@ public class unityPlatform
 
             // backWithResult has to exist on the host activity with an int parameter, or this Java
             // call throws.
-            activity.Call("backWithResult", (int)i_result);
+            activity.Call("backWithResult", i_result);
 
             // Assets are unloaded and a collection is forced before quitting, the same on both
             // branches.
