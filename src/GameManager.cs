@@ -245,9 +245,9 @@ public class GameManager : MonoBehaviour {
 	/// after m_PkData is set because playBg stays silent while m_PkData is null.
 	/// </summary>
 	void InitDemoCards(){
-		string platfomParam = unityPlatform.platform_getAndroidData ();
+		string platformParam = unityPlatform.platform_getAndroidData ();
 		
-		android_api.getinstance ().setAndroidData (platfomParam);
+		android_api.getinstance ().setAndroidData (platformParam);
 		
 		m_PkData = android_api.getinstance ().getAndroidPK ();
         playBgMain();
@@ -1002,7 +1002,6 @@ public class GameManager : MonoBehaviour {
 	/// </summary>
 	public int getLife(CardData.CardName name,int level,bool enemy)
 	{
-		int ttt = 0;
 		PkCard crd = getPKCard (name,level,enemy);
 		if(crd != null){
 			return (int) Translator.StrToFloat(crd.hp);			
@@ -1033,7 +1032,7 @@ public class GameManager : MonoBehaviour {
 		default:
 			break;
 		}
-		return ttt;
+		return 0;
 	}
 
 	/// <summary>
@@ -1054,7 +1053,6 @@ public class GameManager : MonoBehaviour {
 	/// </summary>
 	public int getSpeed(CardData.CardName name,int level,bool enemy)
 	{
-		int ttt = 0;
 		if (level <= 0 || level > 12) {
 				return 0;		
 		}
@@ -1078,7 +1076,7 @@ public class GameManager : MonoBehaviour {
 		default:
 			break;
 		}
-		return ttt;
+		return 0;
 	}
 
 	/// <summary>
@@ -1121,52 +1119,48 @@ public class GameManager : MonoBehaviour {
 		if(crd != null){
 			return Translator.StrToFloat(crd.cd);			
 		}
-		float tt1 = 1.0f;
-
-		
-		float tt2 = 1.0f;
-		float tt3 = 1.0f;
+		float damage = 1.0f;
+		float damagePerSecond = 1.0f;
 
 
 		switch (name) {
 		case CardData.CardName.GIANT:
-				tt2=CardData.mGiant.levels[level-1].damage;
-				tt3= CardData.mGiant.levels[level-1].damage_per_second;
+				damage=CardData.mGiant.levels[level-1].damage;
+				damagePerSecond= CardData.mGiant.levels[level-1].damage_per_second;
 				break;
 		case CardData.CardName.BABY_GRAGON:
-				tt2=CardData.mDragon.levels[level-1].damage_per_second;
-				tt3=CardData.mDragon.levels[level-1].damage_per_second;
+				damage=CardData.mDragon.levels[level-1].damage_per_second;
+				damagePerSecond=CardData.mDragon.levels[level-1].damage_per_second;
 				break;
 		case CardData.CardName.SKELETONS:
 
 				break;
 		case CardData.CardName.BOMBER:
-				tt2=CardData.mBomber.levels[level-1].damage;
-				tt3= CardData.mBomber.levels[level-1].damage_per_second;
+				damage=CardData.mBomber.levels[level-1].damage;
+				damagePerSecond= CardData.mBomber.levels[level-1].damage_per_second;
 				break;
 		case CardData.CardName.SINGLE_FAR:
-				tt2=CardData.mSingleFar.levels[level-1].damage;
-				tt3= CardData.mSingleFar.levels[level-1].damage_per_second;
+				damage=CardData.mSingleFar.levels[level-1].damage;
+				damagePerSecond= CardData.mSingleFar.levels[level-1].damage_per_second;
 				break;
 		case CardData.CardName.SINGLE_NEAR:
-				tt2=CardData.mSingleNear.levels[level-1].damage;
-				tt3= CardData.mSingleNear.levels[level-1].damage_per_second;
+				damage=CardData.mSingleNear.levels[level-1].damage;
+				damagePerSecond= CardData.mSingleNear.levels[level-1].damage_per_second;
 				break;
 		case CardData.CardName.MUTI_FAR:
-				tt2=CardData.mMutiFar.levels[level-1].damage;
-				tt3= CardData.mMutiFar.levels[level-1].damage_per_second;
+				damage=CardData.mMutiFar.levels[level-1].damage;
+				damagePerSecond= CardData.mMutiFar.levels[level-1].damage_per_second;
 				break;
 		case CardData.CardName.MUTI_NEAR:
-				tt2=CardData.mMutiNear.levels[level-1].damage;
-				tt3= CardData.mMutiNear.levels[level-1].damage_per_second;
+				damage=CardData.mMutiNear.levels[level-1].damage;
+				damagePerSecond= CardData.mMutiNear.levels[level-1].damage_per_second;
 				break;
 			default:
-				tt2=1.0f;
-				tt3=1.0f;
+				damage=1.0f;
+				damagePerSecond=1.0f;
 				break;
 		}
-		tt1=tt2/tt3;
-		return tt1;
+		return damage/damagePerSecond;
 	}
 	/// <summary>
 	/// Host dmg wins and is truncated to int. The table path also needs level 1–12. BABY_GRAGON
@@ -1178,37 +1172,37 @@ public class GameManager : MonoBehaviour {
 		if(crd != null){
 			return (int) Translator.StrToFloat(crd.dmg);			
 		}
-		int ttt = 1;
+		int damage = 1;
 
 		switch (name) {
 		case CardData.CardName.GIANT:
-				ttt=CardData.mGiant.levels[level-1].damage;
+				damage=CardData.mGiant.levels[level-1].damage;
 				break;
 		case CardData.CardName.BABY_GRAGON:
-				ttt=CardData.mDragon.levels[level-1].damage_per_second;
+				damage=CardData.mDragon.levels[level-1].damage_per_second;
 				break;
 		case CardData.CardName.SKELETONS:
 				break;
 		case CardData.CardName.BOMBER:
-				ttt=CardData.mBomber.levels[level-1].damage;
+				damage=CardData.mBomber.levels[level-1].damage;
 				break;
 		case CardData.CardName.SINGLE_FAR:
-				ttt=CardData.mSingleFar.levels[level-1].damage;
+				damage=CardData.mSingleFar.levels[level-1].damage;
 				break;
 		case CardData.CardName.SINGLE_NEAR:
-				ttt=CardData.mSingleNear.levels[level-1].damage;
+				damage=CardData.mSingleNear.levels[level-1].damage;
 				break;
 		case CardData.CardName.MUTI_FAR:
-				ttt=CardData.mMutiFar.levels[level-1].damage;
+				damage=CardData.mMutiFar.levels[level-1].damage;
 				break;
 		case CardData.CardName.MUTI_NEAR:
-				ttt=CardData.mMutiNear.levels[level-1].damage;
+				damage=CardData.mMutiNear.levels[level-1].damage;
 				break;
 			default:
-				ttt=1;
+				damage=1;
 				break;
 		}
-		return ttt;
+		return damage;
 	}
 
 	void OnApplicationQuit()
