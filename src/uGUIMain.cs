@@ -49,42 +49,41 @@ public class uGUIMain : MonoBehaviour
 		this.cards[0] = CardData.CardName.GIANT;
 		this.mGameManager = GameManager.getInstance();
 		this.mGameManager.InitManager();
-		Transform transform = null;
-		transform = GameObject.Find("Canvas").transform;
-		foreach (Transform transform2 in transform.GetComponentsInChildren<Transform>())
+		Transform canvas = GameObject.Find("Canvas").transform;
+		foreach (Transform child in canvas.GetComponentsInChildren<Transform>())
 		{
-			if (transform2.name.CompareTo("Eneny_Name") == 0)
+			if (child.name.CompareTo("Eneny_Name") == 0)
 			{
-				Text component = transform2.gameObject.GetComponent<Text>();
-				component.text = GameManager.getInstance().getPKName(true) + " lv" + GameManager.getInstance().getPKLevel(true);
+				Text enemyName = child.gameObject.GetComponent<Text>();
+				enemyName.text = GameManager.getInstance().getPKName(true) + " lv" + GameManager.getInstance().getPKLevel(true);
 			}
-			else if (transform2.name.CompareTo("timer") == 0)
+			else if (child.name.CompareTo("timer") == 0)
 			{
-				this.txt_timer = transform2.gameObject.GetComponentInChildren<Text>();
+				this.txt_timer = child.gameObject.GetComponentInChildren<Text>();
 				this.txt_timer.text = "时间：" + this.totalSeconds;
 			}
-			else if (transform2.name.CompareTo("success") == 0)
+			else if (child.name.CompareTo("success") == 0)
 			{
-				this.m_success = transform2.gameObject;
+				this.m_success = child.gameObject;
 				this.m_success.SetActive(false);
 			}
-			else if (transform2.name.CompareTo("fail") == 0)
+			else if (child.name.CompareTo("fail") == 0)
 			{
-				this.m_fail = transform2.gameObject;
+				this.m_fail = child.gameObject;
 				this.m_fail.SetActive(false);
 			}
-			else if (transform2.name.CompareTo("Panel_card") == 0)
+			else if (child.name.CompareTo("Panel_card") == 0)
 			{
-				foreach (Transform transform3 in transform2.GetComponentsInChildren<Transform>())
+				foreach (Transform cardChild in child.GetComponentsInChildren<Transform>())
 				{
 					if (GameManager.getInstance().isDemoCards())
 					{
-						if (transform3.name.CompareTo("btn_img1") == 0)
+						if (cardChild.name.CompareTo("btn_img1") == 0)
 						{
-							this.mImage[0] = transform3.gameObject;
-							Button componentInChildren = this.mImage[0].GetComponentInChildren<Button>();
-							componentInChildren.onClick.RemoveAllListeners();
-							componentInChildren.onClick.AddListener(delegate()
+							this.mImage[0] = cardChild.gameObject;
+							Button button = this.mImage[0].GetComponentInChildren<Button>();
+							button.onClick.RemoveAllListeners();
+							button.onClick.AddListener(delegate()
 							{
 								// Selection indexes are 1-based and -1 means nothing is selected,
 								// so array slots are index - 1. The previous card goes back to its
@@ -101,12 +100,12 @@ public class uGUIMain : MonoBehaviour
 								}
 							});
 						}
-						else if (transform3.name.CompareTo("btn_img2") == 0)
+						else if (cardChild.name.CompareTo("btn_img2") == 0)
 						{
-							this.mImage[1] = transform3.gameObject;
-							Button componentInChildren2 = this.mImage[1].GetComponentInChildren<Button>();
-							componentInChildren2.onClick.RemoveAllListeners();
-							componentInChildren2.onClick.AddListener(delegate()
+							this.mImage[1] = cardChild.gameObject;
+							Button button = this.mImage[1].GetComponentInChildren<Button>();
+							button.onClick.RemoveAllListeners();
+							button.onClick.AddListener(delegate()
 							{
 								int selectCardIndex = GameManager.getInstance().GetSelectCardIndex(true);
 								if (selectCardIndex != 2)
@@ -133,12 +132,12 @@ public class uGUIMain : MonoBehaviour
 								}
 							});
 						}
-						else if (transform3.name.CompareTo("btn_img3") == 0)
+						else if (cardChild.name.CompareTo("btn_img3") == 0)
 						{
-							this.mImage[2] = transform3.gameObject;
-							Button componentInChildren3 = this.mImage[2].GetComponentInChildren<Button>();
-							componentInChildren3.onClick.RemoveAllListeners();
-							componentInChildren3.onClick.AddListener(delegate()
+							this.mImage[2] = cardChild.gameObject;
+							Button button = this.mImage[2].GetComponentInChildren<Button>();
+							button.onClick.RemoveAllListeners();
+							button.onClick.AddListener(delegate()
 							{
 								int selectCardIndex = GameManager.getInstance().GetSelectCardIndex(true);
 								if (selectCardIndex != 3)
@@ -152,12 +151,12 @@ public class uGUIMain : MonoBehaviour
 								}
 							});
 						}
-						else if (transform3.name.CompareTo("btn_img4") == 0)
+						else if (cardChild.name.CompareTo("btn_img4") == 0)
 						{
-							this.mImage[3] = transform3.gameObject;
-							Button componentInChildren4 = this.mImage[3].GetComponentInChildren<Button>();
-							componentInChildren4.onClick.RemoveAllListeners();
-							componentInChildren4.onClick.AddListener(delegate()
+							this.mImage[3] = cardChild.gameObject;
+							Button button = this.mImage[3].GetComponentInChildren<Button>();
+							button.onClick.RemoveAllListeners();
+							button.onClick.AddListener(delegate()
 							{
 								int selectCardIndex = GameManager.getInstance().GetSelectCardIndex(true);
 								if (selectCardIndex != 4)
@@ -183,25 +182,25 @@ public class uGUIMain : MonoBehaviour
 								}
 							});
 						}
-						else if (transform3.name.CompareTo("shengshui_bg") == 0)
+						else if (cardChild.name.CompareTo("shengshui_bg") == 0)
 						{
-							this.mProcess[0] = transform3.gameObject;
+							this.mProcess[0] = cardChild.gameObject;
 						}
-						else if (transform3.name.CompareTo("shengshui_fg") == 0)
+						else if (cardChild.name.CompareTo("shengshui_fg") == 0)
 						{
-							this.mProcess[1] = transform3.gameObject;
+							this.mProcess[1] = cardChild.gameObject;
 						}
-						else if (transform3.name.CompareTo("txt_shenshi") == 0)
+						else if (cardChild.name.CompareTo("txt_shenshi") == 0)
 						{
-							this.txt_shenshui = transform3.gameObject.GetComponent<Text>();
+							this.txt_shenshui = cardChild.gameObject.GetComponent<Text>();
 						}
 					}
-					else if (transform3.name.CompareTo("btn_img1") == 0)
+					else if (cardChild.name.CompareTo("btn_img1") == 0)
 					{
-						this.mImage[0] = transform3.gameObject;
-						Button componentInChildren5 = this.mImage[0].GetComponentInChildren<Button>();
-						componentInChildren5.onClick.RemoveAllListeners();
-						componentInChildren5.onClick.AddListener(delegate()
+						this.mImage[0] = cardChild.gameObject;
+						Button button = this.mImage[0].GetComponentInChildren<Button>();
+						button.onClick.RemoveAllListeners();
+						button.onClick.AddListener(delegate()
 						{
 							int selectCardIndex = GameManager.getInstance().GetSelectCardIndex(true);
 							// In the non-demo layout, the first card is raised only when some
@@ -213,41 +212,41 @@ public class uGUIMain : MonoBehaviour
 							}
 						});
 					}
-					else if (transform3.name.CompareTo("btn_img2") == 0)
+					else if (cardChild.name.CompareTo("btn_img2") == 0)
 					{
-						this.mImage[1] = transform3.gameObject;
-						Button componentInChildren6 = this.mImage[1].GetComponentInChildren<Button>();
-						componentInChildren6.onClick.RemoveAllListeners();
-						componentInChildren6.onClick.AddListener(delegate()
+						this.mImage[1] = cardChild.gameObject;
+						Button button = this.mImage[1].GetComponentInChildren<Button>();
+						button.onClick.RemoveAllListeners();
+						button.onClick.AddListener(delegate()
 						{
 							// Non-demo cards spawn immediately at a fixed world position instead
 							// of going through selection.
 							GameManager.getInstance().createCard(CardData.CardName.BOMBER, 1, false, new Vector3(50f, 0f, 40f), string.Empty);
 						});
 					}
-					else if (transform3.name.CompareTo("btn_img3") == 0)
+					else if (cardChild.name.CompareTo("btn_img3") == 0)
 					{
-						this.mImage[2] = transform3.gameObject;
-						Button componentInChildren7 = this.mImage[2].GetComponentInChildren<Button>();
-						componentInChildren7.onClick.RemoveAllListeners();
-						componentInChildren7.onClick.AddListener(delegate()
+						this.mImage[2] = cardChild.gameObject;
+						Button button = this.mImage[2].GetComponentInChildren<Button>();
+						button.onClick.RemoveAllListeners();
+						button.onClick.AddListener(delegate()
 						{
 							GameManager.getInstance().createCard(CardData.CardName.GIANT, 1, false, new Vector3(50f, 0f, 40f), string.Empty);
 						});
 					}
-					else if (transform3.name.CompareTo("btn_img4") == 0)
+					else if (cardChild.name.CompareTo("btn_img4") == 0)
 					{
-						this.mImage[3] = transform3.gameObject;
-						Button componentInChildren8 = this.mImage[3].GetComponentInChildren<Button>();
-						componentInChildren8.onClick.RemoveAllListeners();
-						componentInChildren8.onClick.AddListener(delegate()
+						this.mImage[3] = cardChild.gameObject;
+						Button button = this.mImage[3].GetComponentInChildren<Button>();
+						button.onClick.RemoveAllListeners();
+						button.onClick.AddListener(delegate()
 						{
 							GameManager.getInstance().createCard(CardData.CardName.SKELETONS, 1, false, new Vector3(50f, 0f, 40f), string.Empty);
 						});
 					}
-					else if (transform3.name.CompareTo("txt_shenshi") == 0)
+					else if (cardChild.name.CompareTo("txt_shenshi") == 0)
 					{
-						this.txt_shenshui = transform3.gameObject.GetComponent<Text>();
+						this.txt_shenshui = cardChild.gameObject.GetComponent<Text>();
 					}
 				}
 			}
@@ -257,47 +256,47 @@ public class uGUIMain : MonoBehaviour
 
 	private void updateCard()
 	{
-		float num = GameManager.getInstance().getShenghui(true);
+		float shengshui = GameManager.getInstance().getShenghui(true);
 		// The displayed count is half the stored amount, capped at 10. For example, 13 becomes 6
 		// and 25 becomes 10.
-		int num2 = (int)(num / 2f);
-		if (num2 > 10)
+		int shown = (int)(shengshui / 2f);
+		if (shown > 10)
 		{
-			num2 = 10;
+			shown = 10;
 		}
-		this.txt_shenshui.text = string.Empty + num2;
+		this.txt_shenshui.text = string.Empty + shown;
 		this.txt_timer.text = "时间：" + this.totalSeconds;
 		for (int i = 0; i < 4; i++)
 		{
 			if (this.mImage[i])
 			{
-				Transform transform = this.mImage[i].transform.FindChild("Panel");
-				if (transform != null)
+				Transform cover = this.mImage[i].transform.FindChild("Panel");
+				if (cover != null)
 				{
 					// The cover panel shrinks as the stored amount approaches the card's cost of
 					// 10, 12, 12 or 14. With 6 stored and a cost of 12, the cover keeps half its
 					// height. At or above the cost it disappears.
-					float num3 = 0f;
+					float fill = 0f;
 					switch (i)
 					{
 					case 0:
-						num3 = num / 10f;
+						fill = shengshui / 10f;
 						break;
 					case 1:
-						num3 = num / 12f;
+						fill = shengshui / 12f;
 						break;
 					case 2:
-						num3 = num / 12f;
+						fill = shengshui / 12f;
 						break;
 					case 3:
-						num3 = num / 14f;
+						fill = shengshui / 14f;
 						break;
 					}
-					if (num3 > 1f)
+					if (fill > 1f)
 					{
-						num3 = 1f;
+						fill = 1f;
 					}
-					transform.localScale = new Vector3(1f, 1f - num3, 1f);
+					cover.localScale = new Vector3(1f, 1f - fill, 1f);
 				}
 			}
 		}
@@ -305,10 +304,10 @@ public class uGUIMain : MonoBehaviour
 
 	private void displayProcess()
 	{
-		float num = GameManager.getInstance().getShenghui(true);
-		float num2 = GameManager.getInstance().getMaxShenghui(true);
+		float shengshui = GameManager.getInstance().getShenghui(true);
+		float maxShengshui = GameManager.getInstance().getMaxShenghui(true);
 		// Fill fraction of the bar. For example, 9 of 20 gives a width scale of 0.45.
-		float x = num * 1f / (1f * num2);
+		float x = shengshui / maxShengshui;
 		// The bar is found only in the demo layout, so this null check covers the non-demo case.
 		if (this.mProcess[1])
 		{
@@ -327,11 +326,11 @@ public class uGUIMain : MonoBehaviour
 			for (int i = 0; i < ownerLists.Count; i++)
 			{
 				Debug.LogError("ostartDazhaoAll = " + i);
-				GameObject gameObject = ownerLists.ToArray()[i];
-				Card component = gameObject.GetComponent<Card>();
-				if (component != null)
+				GameObject obj = ownerLists.ToArray()[i];
+				Card card = obj.GetComponent<Card>();
+				if (card != null)
 				{
-					component.StartDaZhao();
+					card.StartDaZhao();
 				}
 			}
 		}
@@ -394,8 +393,8 @@ public class uGUIMain : MonoBehaviour
 	/// </summary>
 	private void OnGUI()
 	{
-		int num = this.CheckResult();
-		if (num == 1)
+		int result = this.CheckResult();
+		if (result == 1)
 		{
 			Translator.exitgame = true;
 			this.showResult(true);
@@ -403,7 +402,7 @@ public class uGUIMain : MonoBehaviour
 			this.i_result = 1;
 			base.Invoke("quitgame", 3f);
 		}
-		else if (num == -1)
+		else if (result == -1)
 		{
 			Translator.exitgame = true;
 			this.showResult(false);
@@ -432,14 +431,14 @@ public class uGUIMain : MonoBehaviour
 		}
 		else if (Input.GetMouseButton(0))
 		{
-			Vector3 vector = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-			float num = vector.x - this.m_lastMousePos.x;
-			float num2 = vector.y - this.m_lastMousePos.y;
-			if (num != 0f || num2 != 0f)
+			Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			float dx = mousePos.x - this.m_lastMousePos.x;
+			float dy = mousePos.y - this.m_lastMousePos.y;
+			if (dx != 0f || dy != 0f)
 			{
 				// The transform moves opposite to the drag, and the anchor is resampled after each
 				// move, so every frame applies only the new delta.
-				base.transform.position = new Vector3(base.transform.position.x - num, base.transform.position.y - num2, base.transform.position.z);
+				base.transform.position = new Vector3(base.transform.position.x - dx, base.transform.position.y - dy, base.transform.position.z);
 				this.m_lastMousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 				this.m_move = true;
 			}
@@ -457,13 +456,13 @@ public class uGUIMain : MonoBehaviour
 	/// </summary>
 	private int CheckResult()
 	{
-		List<GameObject> enemyLists = GameManager.getInstance().GetEnemyLists();
-		if (enemyLists != null && enemyLists.Count == 0)
+		List<GameObject> list = GameManager.getInstance().GetEnemyLists();
+		if (list != null && list.Count == 0)
 		{
 			return 1;
 		}
-		enemyLists = GameManager.getInstance().GetOwnerLists();
-		if (enemyLists != null && enemyLists.Count == 0)
+		list = GameManager.getInstance().GetOwnerLists();
+		if (list != null && list.Count == 0)
 		{
 			return -1;
 		}
