@@ -58,7 +58,7 @@ public class Card : MonoBehaviour
     private bool m_firstAttack = true;
 
     private int m_singledazhao = 3;
-    private int m_mutidaozhao = 2;
+    private int m_mutidazhao = 2;
     private float m_singleflood = 0.25f;
     private float m_mutiflood = 0.1f;
 
@@ -96,7 +96,7 @@ public class Card : MonoBehaviour
     public void initcard(CardData.CardName name, int level, bool r_enemy)
     {
         state = State.IDLE;
-        m_directtion = -1;
+        m_direction = -1;
         m_Cardname = name;
         m_level = level;
         m_Enemy = r_enemy;
@@ -153,7 +153,7 @@ public class Card : MonoBehaviour
 
         m_currentTarget = this.FindAttackTarget();
 
-        m_lasttTarget = m_currentTarget;
+        m_lastTarget = m_currentTarget;
 
         inited = true;
     }
@@ -182,7 +182,7 @@ public class Card : MonoBehaviour
         obj = GameObject.Find("BridgeD");
         m_BridgeList.Add(obj);
     }
-    public GameObject m_lasttTarget;
+    public GameObject m_lastTarget;
     public GameObject FindClosedBridge(GameObject ori)
     {
 
@@ -198,21 +198,21 @@ public class Card : MonoBehaviour
         int index = -1;
         // Only the first entry is null-checked; later entries are dereferenced in the loop below
         // without a check.
-        GameObject TarGerObj=  m_BridgeList.ToArray()[0];
-        if (TarGerObj == null)
+        GameObject bridge=  m_BridgeList.ToArray()[0];
+        if (bridge == null)
         {
             return null;
         }
-        Debug.Log("[FindClosedEnemy]obj = " + TarGerObj);
-        float targetDistance = Vector3.Distance(ori.transform.position, TarGerObj.transform.position);
+        Debug.Log("[FindClosedEnemy]obj = " + bridge);
+        float targetDistance = Vector3.Distance(ori.transform.position, bridge.transform.position);
         index = 0;
         // Ties keep the earlier index because the comparison is strict, so with equal distances
         // the bridge added first wins.
         for (int i = 1; i < m_BridgeList.Count; i++)
         {
             
-             TarGerObj = m_BridgeList.ToArray()[i];
-            float distance = Vector3.Distance(ori.transform.position, TarGerObj.transform.position);
+             bridge = m_BridgeList.ToArray()[i];
+            float distance = Vector3.Distance(ori.transform.position, bridge.transform.position);
 
             if (distance < targetDistance)
             {
@@ -408,15 +408,15 @@ public class Card : MonoBehaviour
 
         // A changed target frees the side held on the old one and resets the chosen approach
         // side, so the next MoveTo call picks a free side around the new target.
-        if(m_lasttTarget!= m_currentTarget)
+        if(m_lastTarget!= m_currentTarget)
         {
             Debug.LogError("have changed object>>>>>>>>>>>>>>>>>>>>>"+"");
-            ClearTargetInfo(m_lasttTarget);
-            m_directtion = -1;
+            ClearTargetInfo(m_lastTarget);
+            m_direction = -1;
         }
         // Must be stored after the comparison so that the next frame compares against this frame's
         // target.
-        m_lasttTarget = m_currentTarget;
+        m_lastTarget = m_currentTarget;
 
 
         //m_currentTarget can not be assigned as null at this point
@@ -451,9 +451,9 @@ public class Card : MonoBehaviour
             RaycastHit hitInfo;
             if (Physics.Raycast(r, out hitInfo))
             {
-                GameObject prefab = hitInfo.transform.gameObject;
+                GameObject hitObject = hitInfo.transform.gameObject;
 
-                if (prefab == this.gameObject)
+                if (hitObject == this.gameObject)
                 {
                     int selectIndex = GameManager.getInstance().GetSelectCardIndex(true);
                     if (selectIndex == 1 || selectIndex == 3)
@@ -472,7 +472,7 @@ public class Card : MonoBehaviour
     }
 
     bool m_isUsingDazhao = false;
-    public GameObject m_daozhao;
+    public GameObject m_dazhao;
 
     public bool getDazhao()
     {
@@ -491,10 +491,10 @@ public class Card : MonoBehaviour
         // Resets the scale to a fixed 4, not to the scale the unit had before, so a prefab with
         // another scale changes size when a skill ends.
         this.transform.localScale = new Vector3(4, 4, 4);
-        if (m_daozhao)
+        if (m_dazhao)
         {
-            Destroy(m_daozhao);
-            m_daozhao = null;
+            Destroy(m_dazhao);
+            m_dazhao = null;
         }
 
         this.setDazhao(false);
@@ -587,7 +587,7 @@ public class Card : MonoBehaviour
                     GameManager.getInstance().subShenghui(10, !m_Enemy);
 
 
-                    m_daozhao = GameManager.showSelect(this.gameObject);
+                    m_dazhao = GameManager.showSelect(this.gameObject);
 
                     // The factor is shown as a truncated percentage, for example 1.5 shows as 150
                     // and 1.257 as 125.
@@ -607,7 +607,7 @@ public class Card : MonoBehaviour
                     m_dazhaotimes = getdefaultTimesDazhao2();
 
 
-                    m_daozhao = GameManager.showSelect(this.gameObject);
+                    m_dazhao = GameManager.showSelect(this.gameObject);
 
                     int showvalue = (int)(GameManager.getInstance().getPkPlayerData(m_Enemy, 1) * 100);
 
@@ -854,15 +854,15 @@ public class Card : MonoBehaviour
         if (isDemocards())
         {
 
-            //outClassTarger is instance
+            //targetCard is instance
 
-            Card outClassTarger = m_currentTarget.GetComponent<Card>();
+            Card targetCard = m_currentTarget.GetComponent<Card>();
 
            
 
 
             // After at least one kill, a special card waits while its target is still on the move.
-            if (m_killedcount>0 && outClassTarger && outClassTarger.m_moving)
+            if (m_killedcount>0 && targetCard && targetCard.m_moving)
             {
                 return;
                
@@ -873,10 +873,10 @@ public class Card : MonoBehaviour
             // An approach side is already claimed: 1 is along z, 0 along x. The unit keeps moving
             // toward the spot m_range away from the target on that axis while it still holds that
             // slot on the target.
-            if(m_directtion!=-1)
+            if(m_direction!=-1)
             {
 
-                if(m_directtion==1 && outClassTarger.direction_have_enymy[1] == this.gameObject)
+                if(m_direction==1 && targetCard.direction_have_enemy[1] == this.gameObject)
                 {
                     Vector3 targetpos;
                     if (this.transform.position.z <= m_currentTarget.transform.position.z)
@@ -905,7 +905,7 @@ public class Card : MonoBehaviour
                     m_moving = true;
                     return;
                 }
-                else if(m_directtion == 0 && outClassTarger.direction_have_enymy[0] == this.gameObject)
+                else if(m_direction == 0 && targetCard.direction_have_enemy[0] == this.gameObject)
                 {
                     Vector3 targetpos;
                     if (this.transform.position.x <= m_currentTarget.transform.position.x)
@@ -950,13 +950,13 @@ public class Card : MonoBehaviour
            if(m_Cardname==CardData.CardName.MUTI_NEAR || m_Cardname == CardData.CardName.SINGLE_NEAR)
             {
                 //先确定那个空白方向是可以移动
-                if(outClassTarger)
+                if(targetCard)
                 {
                     //better move to free direction
-                    if(outClassTarger.direction_have_enymy[0] == null && outClassTarger.direction_have_enymy[1]==null)
+                    if(targetCard.direction_have_enemy[0] == null && targetCard.direction_have_enemy[1]==null)
                     {
-                        m_directtion = 1;
-                        outClassTarger.direction_have_enymy[1] = this.gameObject;
+                        m_direction = 1;
+                        targetCard.direction_have_enemy[1] = this.gameObject;
                         Vector3 targetpos;
                         if (this.transform.position.z <= m_currentTarget.transform.position.z)
                         {
@@ -981,10 +981,10 @@ public class Card : MonoBehaviour
                         m_moving = true;
 
                     }
-                    else if (outClassTarger.direction_have_enymy[1] == null && outClassTarger.direction_have_enymy[0] != null)
+                    else if (targetCard.direction_have_enemy[1] == null && targetCard.direction_have_enemy[0] != null)
                     {
-                        m_directtion = 1;
-                        outClassTarger.direction_have_enymy[1] = this.gameObject;
+                        m_direction = 1;
+                        targetCard.direction_have_enemy[1] = this.gameObject;
                         Vector3 targetpos;
                         if (this.transform.position.z <= m_currentTarget.transform.position.z)
                         {
@@ -1009,10 +1009,10 @@ public class Card : MonoBehaviour
                         m_moving = true;
 
                     }
-                    else if (outClassTarger.direction_have_enymy[0] == null && outClassTarger.direction_have_enymy[1] != null)
+                    else if (targetCard.direction_have_enemy[0] == null && targetCard.direction_have_enemy[1] != null)
                     {
-                        m_directtion = 0;
-                        outClassTarger.direction_have_enymy[0] = this.gameObject;
+                        m_direction = 0;
+                        targetCard.direction_have_enemy[0] = this.gameObject;
                         Vector3 targetpos;
                         if (this.transform.position.x <= m_currentTarget.transform.position.x)
                         {
@@ -1040,10 +1040,10 @@ public class Card : MonoBehaviour
                     }
                     else
                     {
-                        Debug.LogError("no handel..........mycard.direction_have_enymy[0]=" 
-                                       + outClassTarger.direction_have_enymy[0] 
-                                       + "mycard.direction_have_enymy[1]="
-                                       + outClassTarger.direction_have_enymy[1]
+                        Debug.LogError("no handel..........mycard.direction_have_enemy[0]=" 
+                                       + targetCard.direction_have_enemy[0] 
+                                       + "mycard.direction_have_enemy[1]="
+                                       + targetCard.direction_have_enemy[1]
                             );
                     }
 
@@ -1117,8 +1117,8 @@ public class Card : MonoBehaviour
 				Destroy (m_lv);   
 			} 
 
-			if (m_daozhao) {
-				Destroy (m_daozhao);
+			if (m_dazhao) {
+				Destroy (m_dazhao);
 			}
 
 			ClearTargetInfo (m_currentTarget);
@@ -1152,26 +1152,26 @@ public class Card : MonoBehaviour
     {
         if(target != null)
         {
-            Card outClassTarger = target.GetComponent<Card>();
-            if (outClassTarger && outClassTarger.direction_have_enymy[0] == this.gameObject)
+            Card targetCard = target.GetComponent<Card>();
+            if (targetCard && targetCard.direction_have_enemy[0] == this.gameObject)
             {
-                outClassTarger.direction_have_enymy[0] = null;
+                targetCard.direction_have_enemy[0] = null;
             }
 
-            if (outClassTarger && outClassTarger.direction_have_enymy[1] == this.gameObject)
+            if (targetCard && targetCard.direction_have_enemy[1] == this.gameObject)
             {
-                outClassTarger.direction_have_enymy[1] = null;
+                targetCard.direction_have_enemy[1] = null;
             }
         }
     }
     private int m_killedcount = 0;
 
     /// <summary>
-    /// Two slots, indexed by m_directtion: 0 holds the unit attacking along x and 1 the unit along
+    /// Two slots, indexed by m_direction: 0 holds the unit attacking along x and 1 the unit along
     /// z.
     /// </summary>
-    private GameObject[] direction_have_enymy = new GameObject[2];
-    private int m_directtion = -1;
+    private GameObject[] direction_have_enemy = new GameObject[2];
+    private int m_direction = -1;
 
     private void SetTarInfo(int index)
     {

@@ -9,9 +9,9 @@ public class Weapon : MonoBehaviour
 
     private GameObject m_myObj;
     private GameObject m_myCard;
-    private GameObject m_tartget;
-    private Transform m_tartge_transform;
-    private Vector3 m_tartge_pos;
+    private GameObject m_target;
+    private Transform m_target_transform;
+    private Vector3 m_target_pos;
 
     private float m_speed;
     private bool inited = false;
@@ -46,11 +46,11 @@ public class Weapon : MonoBehaviour
         m_myObj = my;
 
         m_ismy = ismy;
-        m_tartget = target;
-        m_tartge_transform = target.transform;
+        m_target = target;
+        m_target_transform = target.transform;
         // The position is taken once here, so the projectile flies toward where the target stood
         // at launch and does not follow it.
-        m_tartge_pos = target.transform.position;
+        m_target_pos = target.transform.position;
         m_speed = speed;
 
         m_damage = damage;
@@ -67,7 +67,7 @@ public class Weapon : MonoBehaviour
 
     void WeaponRotateTo(GameObject obj)
     {
-        Vector3 targetEndPos = new Vector3(m_tartge_transform.position.x, m_tartge_transform.position.y, obj.gameObject.transform.position.z + (obj.gameObject.transform.position.z - m_tartge_transform.position.z));
+        Vector3 targetEndPos = new Vector3(m_target_transform.position.x, m_target_transform.position.y, obj.gameObject.transform.position.z + (obj.gameObject.transform.position.z - m_target_transform.position.z));
 
         obj.transform.LookAt(targetEndPos);
     }
@@ -82,7 +82,7 @@ public class Weapon : MonoBehaviour
     public void RotateTo()
     {
         Vector3 srce = this.transform.eulerAngles;
-        this.transform.LookAt(m_tartget.gameObject.transform);
+        this.transform.LookAt(m_target.gameObject.transform);
         Vector3 dst = this.transform.eulerAngles;
         float y = Mathf.MoveTowardsAngle(srce.y, dst.y, 120 * Time.deltaTime);
         this.transform.eulerAngles = new Vector3(srce.x, y, srce.z);
@@ -94,13 +94,13 @@ public class Weapon : MonoBehaviour
         if (inited)
         {
             //定位轰炸
-            if (m_tartge_pos == this.transform.position)
+            if (m_target_pos == this.transform.position)
             {
                 Destroy(gameObject);
                 return;
             }
 
-            this.transform.position = Vector3.Lerp(this.transform.position, m_tartge_pos, Time.deltaTime * m_speed);
+            this.transform.position = Vector3.Lerp(this.transform.position, m_target_pos, Time.deltaTime * m_speed);
         }
 
     }
@@ -108,14 +108,14 @@ public class Weapon : MonoBehaviour
     {
         // Only collisions with the original target count, and only once, so passing through other
         // objects does nothing.
-        if (m_tartget == null || m_deleted == true)
+        if (m_target == null || m_deleted == true)
             return;
-        if (other.gameObject != m_tartget.gameObject)
+        if (other.gameObject != m_target.gameObject)
         {
             return;
         }
 
-        Card card = m_tartget.GetComponent<Card>();
+        Card card = m_target.GetComponent<Card>();
         if (card != null)
         {
             // A true result is treated as a kill: the target stops attacking and the shooter's
@@ -139,7 +139,7 @@ public class Weapon : MonoBehaviour
         }
         else
         {
-            Defender defender = m_tartget.GetComponent<Defender>();
+            Defender defender = m_target.GetComponent<Defender>();
             if (defender != null)
             {
                 if (defender.SetDamage(m_damage, m_hit, m_weapname) == true)

@@ -178,7 +178,7 @@ public class MatchTests
         Card near = Unit(CardData.CardName.SINGLE_NEAR, false, 50f, 40f);
         near.m_speed = 2f;
         Scene.Step(5);
-        FieldInfo sides = typeof(Card).GetField("direction_have_enymy", BindingFlags.NonPublic | BindingFlags.Instance);
+        FieldInfo sides = typeof(Card).GetField("direction_have_enemy", BindingFlags.NonPublic | BindingFlags.Instance);
         Assert.Same(near.gameObject, ((GameObject[])sides.GetValue(first))[1]);
         first.transform.position = new Vector3(60f, 0f, 60f);
         second.transform.position = new Vector3(50f, 0f, 60f);
