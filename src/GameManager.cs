@@ -541,9 +541,9 @@ public class GameManager : MonoBehaviour {
 		for (; index<m_EnemyList.Count; index++) {
 
 			tgt = m_EnemyList.ToArray () [index];
-			Defender defendorinfo = tgt.GetComponent<Defender> ();
+			Defender defenderinfo = tgt.GetComponent<Defender> ();
 			Card tgt_cardinfo = tgt.GetComponent<Card> ();
-			if (defendorinfo!=null) {
+			if (defenderinfo!=null) {
 					break;
 			}
 
@@ -651,9 +651,9 @@ public class GameManager : MonoBehaviour {
 		for (; index<m_OwnerList.Count; index++) {
 
 			tgt = m_OwnerList.ToArray () [index];
-			Defender defendorinfo = tgt.GetComponent<Defender> ();
+			Defender defenderinfo = tgt.GetComponent<Defender> ();
 			Card tgt_cardinfo = tgt.GetComponent<Card> ();
-			if (defendorinfo!=null) {
+			if (defenderinfo!=null) {
 					break;
 			}
 

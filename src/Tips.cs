@@ -12,7 +12,7 @@ public class Tips : MonoBehaviour
     //1个文字提示
     static GameObject mInfo = null;
     //在线请稍后的等待圆圈
-    static GameObject mCircleproces = null;
+    static GameObject mCircleprocess = null;
     //一个包括文字和button的对话框
     static GameObject mDialog = null;
     //1个文字提示
@@ -156,23 +156,23 @@ public class Tips : MonoBehaviour
     public void ShowCircleProcess()
     {
         // The spinner has no timeout; it stays until HideCircleProcess is called.
-        if (mCircleproces == null)
-        { mCircleproces = GameObject.Instantiate(Resources.Load<GameObject>("ui_info/pal_circleprocess")); }
-        if (mCircleproces != null)
+        if (mCircleprocess == null)
+        { mCircleprocess = GameObject.Instantiate(Resources.Load<GameObject>("ui_info/pal_circleprocess")); }
+        if (mCircleprocess != null)
         {
-            mCircleproces.transform.SetSiblingIndex(1000);
+            mCircleprocess.transform.SetSiblingIndex(1000);
             // Reparenting makes it the Canvas's last child, so it draws above siblings added
             // earlier.
-            mCircleproces.transform.parent = GameObject.Find("Canvas").transform;
-            mCircleproces.transform.localScale = Vector3.one;
-            mCircleproces.transform.localPosition = new Vector3(0, 0, 0);
+            mCircleprocess.transform.parent = GameObject.Find("Canvas").transform;
+            mCircleprocess.transform.localScale = Vector3.one;
+            mCircleprocess.transform.localPosition = new Vector3(0, 0, 0);
         }
     }
     //隐藏进度条
     public void HideCircleProcess()
     {
-        if (mCircleproces != null)
-        { Destroy(mCircleproces); mCircleproces = null; }
+        if (mCircleprocess != null)
+        { Destroy(mCircleprocess); mCircleprocess = null; }
 
     }
     //显示dialog

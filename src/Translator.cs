@@ -24,7 +24,7 @@ public class Translator
 	public static string curLang = "zh_cn";
     public static int life;
     public static int speed;
-    public static bool mSucces;
+    public static bool mSuccess;
     public static bool exitgame;
     //翻译
 	public static void init()
@@ -161,11 +161,11 @@ public class Translator
     }
     public static void setSuccess(bool r_success)
     {
-        mSucces = r_success;
+        mSuccess = r_success;
     }
     public static bool getSuccess()
     {
-        return (mSucces);
+        return (mSuccess);
     }
     /// <summary>
     /// 判断当前网络是否是可用的
